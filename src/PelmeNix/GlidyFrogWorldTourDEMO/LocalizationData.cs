@@ -1,0 +1,10 @@
+using System;
+
+namespace PelmeNix.GlidyFrogWorldTourDEMO
+{
+    [Serializable]
+    public class LocalizationData
+    {
+        public LocalizationItem[] items;
+    }
+}
