@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's audio: a device, so no sound is made. Sources keep their state
 // (playing, paused, stopped) and a clip that is not looped ends after its length in real time.
-using System;
-
 namespace UnityEngine
 {
     public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
@@ -29,10 +27,10 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
 
-        [NonSerialized] bool playing;
-        [NonSerialized] bool paused;
-        [NonSerialized] double endsAt;
-        [NonSerialized] double remaining;
+        bool playing;
+        bool paused;
+        double endsAt;
+        double remaining;
 
         public bool isPlaying => playing && !paused && (loop || Time.realtimeSinceStartup < endsAt);
 

@@ -209,8 +209,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies a hierarchy: scripts keep their public and [SerializeField] fields, built-in
-        /// components their whole state; references into the copied hierarchy point to the copies.
+        /// Copies a hierarchy with the public fields of its components, as Unity serializes them;
+        /// references into the copied hierarchy point to the copies.
         /// </summary>
         internal static GameObject Instantiate(GameObject original)
         {
@@ -259,14 +259,10 @@ namespace UnityEngine
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            bool script = from is MonoBehaviour;
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
-                    if (script && t != typeof(Behaviour) && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (t == typeof(MonoBehaviour)) continue;
                     object value = f.GetValue(from);
                     if (value is Object o && o != null && map.TryGetValue(o, out var mapped)) value = mapped;
                     f.SetValue(to, value);

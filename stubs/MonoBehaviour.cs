@@ -42,9 +42,6 @@ namespace UnityEngine
         internal override void OnDeactivated() => Engine.StopCoroutines(this, null);
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
-
     public class YieldInstruction { }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits on.</summary>

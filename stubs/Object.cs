@@ -35,8 +35,6 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other);
 
         public override int GetHashCode() => base.GetHashCode();
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
@@ -127,8 +125,8 @@ namespace UnityEngine
     /// </summary>
     public class Transform : Component
     {
-        [NonSerialized] internal Transform m_Parent;
-        [NonSerialized] internal List<Transform> children = new List<Transform>();
+        internal Transform m_Parent;
+        internal List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1f, 1f, 1f);

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         public static Camera main => (Camera)Engine.components.FirstOrDefault(c => c is Camera cam && !cam.isDestroyed && cam.enabled && cam.gameObject.activeInHierarchy);
@@ -51,10 +50,9 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
+        Rect rect;
+        Vector2 pivot;
+        float pixelsPerUnit;
 
         /// <summary>Local bounds in world units, centred according to the pivot.</summary>
         public Bounds bounds
@@ -69,7 +67,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
         }
     }
 
@@ -78,7 +76,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        [NonSerialized] internal bool wasVisible;
+        internal bool wasVisible;
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
@@ -114,14 +112,13 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         /// <summary>Sized to the object's sprite when added, as Unity does.</summary>
         internal abstract void FitToSprite();
 
         internal abstract void Shape(out Vector2 a, out Vector2 b, out float radius);
 
-        public bool OverlapPoint(Vector2 point)
+        internal bool OverlapPoint(Vector2 point)
         {
             Shape(out var a, out var b, out float r);
             return Distance(point, a, b) <= r;
@@ -133,13 +130,6 @@ namespace UnityEngine
             other.Shape(out var a2, out var b2, out float r2);
             float d = Math.Min(Math.Min(Distance(a1, a2, b2), Distance(b1, a2, b2)), Math.Min(Distance(a2, a1, b1), Distance(b2, a1, b1)));
             return d <= r1 + r2;
-        }
-
-        protected Vector2 Center()
-        {
-            Vector3 s = transform.lossyScale;
-            Vector3 p = transform.position;
-            return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y);
         }
 
         protected Vector2 SpriteSize()
@@ -170,7 +160,7 @@ namespace UnityEngine
         internal override void Shape(out Vector2 a, out Vector2 b, out float r)
         {
             Vector3 s = transform.lossyScale;
-            a = b = Center();
+            a = b = transform.position;
             r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
         }
     }
@@ -185,7 +175,7 @@ namespace UnityEngine
         {
             Vector3 s = transform.lossyScale;
             float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
-            Vector2 c = Center();
+            Vector2 c = transform.position;
             Vector2 half = h >= w ? new Vector2(0f, (h - w) / 2f) : new Vector2((w - h) / 2f, 0f);
             a = c - half;
             b = c + half;
