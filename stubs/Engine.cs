@@ -62,8 +62,12 @@ namespace UnityEngine
             RunCoroutines();
             inEndOfFrame = false;
 
-            foreach (var go in toDestroy.ToArray()) DestroyNow(go);
-            toDestroy.Clear();
+            while (toDestroy.Count > 0)
+            {
+                var go = toDestroy[0];
+                toDestroy.RemoveAt(0);
+                DestroyNow(go);
+            }
             Input.EndFrame();
         }
 

@@ -82,7 +82,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
 
         IEnumerator Rentrer()
         {
+            // The tip leaves the fly, so the next press on it reaches it again.
             enRentree = true;
+            moucheSousLaPointe = null;
             Vector3 depart = pointe;
             for (int i = 1; i <= 5; i++)
             {
