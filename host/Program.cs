@@ -23,11 +23,7 @@ static class Program
             {
                 Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
-            catch (FormatException)
-            {
-                Console.WriteLine($"bad arguments: {line}");
-            }
-            catch (IndexOutOfRangeException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
             {
                 Console.WriteLine($"bad arguments: {line}");
             }

@@ -2,6 +2,7 @@
 // under an inactive root, wires each public field to the object of that name, then activates it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using PelmeNix.GlidyFrogWorldTourDEMO;
 using TMPro;
@@ -79,7 +80,7 @@ static class Scene
 
         BuildUI(Ui("Canvas", root));
 
-        foreach (var behaviour in root.GetComponentsInChildrenIncludingInactive())
+        foreach (var behaviour in Engine.components.OfType<MonoBehaviour>().ToArray())
         {
             Wire(behaviour);
         }
@@ -246,15 +247,6 @@ static class Scene
         var sprite = Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
         sprite.name = name;
         return sprite;
-    }
-
-    static IEnumerable<MonoBehaviour> GetComponentsInChildrenIncludingInactive(this GameObject go)
-    {
-        foreach (var b in go.GetComponents<MonoBehaviour>()) yield return b;
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            foreach (var b in go.transform.GetChild(i).gameObject.GetComponentsInChildrenIncludingInactive()) yield return b;
-        }
     }
 
     /// <summary>Each public field that holds a scene object gets the object named as the field.</summary>
