@@ -11,8 +11,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // Once any T instance is destroyed or the app quits, Instance returns null instead of
-            // recreating an object during teardown.
+            // Once the app quits, Instance returns null instead of recreating an object during
+            // teardown.
             if (m_ShuttingDown)
             {
                 return null;
@@ -56,6 +56,10 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
  
     private void OnDestroy()
     {
-        m_ShuttingDown = true;
+        // A destroyed instance is forgotten, so the next call finds or creates another.
+        if (m_Instance == this)
+        {
+            m_Instance = null;
+        }
     }
 }

@@ -149,6 +149,14 @@ public class JumpTests
         game.WaitFor(s => s.Sprite("detecteur").Size >= 240, 0.3, "the top of the jump", 1);
         var down = game.WaitFor(s => s.Sprite("detecteur").Size == 123, 1, "the landing", 1);
         Assert.InRange(down.Time - up.Time, 0.5, 1);
+
+        // A double tap on the way down starts a whole new jump.
+        game.DoubleTapFrog();
+        game.Send("wait 0.55");
+        game.DoubleTapFrog();
+        var again = game.Show();
+        down = game.WaitFor(s => s.Sprite("detecteur").Size == 123, 1, "the second landing", 1);
+        Assert.InRange(down.Time - again.Time, 0.5, 1);
         Assert.DoesNotContain(game.Log, l => l.StartsWith("sprite langue"));
         game.Close();
     }

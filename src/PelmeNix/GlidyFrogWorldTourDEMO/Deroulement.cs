@@ -288,7 +288,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
 
                 // The bomb warning sits horizontally centered and three quarters up the screen's
                 // safe area.
-                Vector3 mmilieuRealXY = new Vector3(Screen.safeArea.xMax / 2f, Screen.safeArea.yMax * 3f / 4f, 0);
+                Vector3 mmilieuRealXY = new Vector3(Screen.safeArea.center.x, Screen.safeArea.yMin + Screen.safeArea.height * 3f / 4f, 0);
                 warningDeBombe.transform.position = Helpers.ScreenToWorldPosition2D(mmilieuRealXY);
 
                 // The frame rate is set only when it differs from 60.

@@ -169,6 +169,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                         // mid-jump, rather than running two Jump coroutines on the same transform.
                         StopCoroutine("Jump");
                         isJumping = true;
+                        isJumpingTimer = 0f;
                         StartCoroutine("Jump");
 
                         doubleTapTimer = 0;

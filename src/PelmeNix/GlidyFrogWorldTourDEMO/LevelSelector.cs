@@ -70,10 +70,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         #region Initialization logic
         /// <summary>
         /// Must match the ProgressOnLoad calls made here: 8 level sprites, 1 after the cost texts,
-        /// and 7 tiles (one per level except Level01) gives 16, not 10, so the bar can pass its
-        /// maximum unless other counts absorb it.
+        /// and 7 tiles (one per level except Level01) gives 16.
         /// </summary>
-        internal int GetInitialLoadingEventsNumber() { return 10; }
+        internal int GetInitialLoadingEventsNumber() { return 16; }
 
         IEnumerator Start()
         {

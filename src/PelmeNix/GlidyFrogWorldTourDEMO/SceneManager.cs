@@ -66,7 +66,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO {
 
                 // Shuffling before placement spreads table offsets and positions across insect
                 // types. Speed is scaled last, on the final list.
-                List<Mouche> sprites = InitializeMouches(levelNumber);
+                List<Mouche> sprites = InitializeMouches(levelNumber, bossfights);
 
                 sprites.Shuffle();
 

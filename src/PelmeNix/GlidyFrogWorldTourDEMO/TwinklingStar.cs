@@ -39,8 +39,8 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 {
                     twinkleCounter += Time.deltaTime;
                     // The threshold scales with timeScale: at 1 the color flips every 0.2 s of
-                    // frame time, at 0.5 every 0.1 s.
-                    if (twinkleCounter >= .2f * Time.timeScale)
+                    // frame time, at 0.5 every 0.1 s; at 0 the color holds.
+                    if (Time.timeScale > 0f && twinkleCounter >= .2f * Time.timeScale)
                     {
                         twinkleCounter = 0f;
                         if (twinkled == true)

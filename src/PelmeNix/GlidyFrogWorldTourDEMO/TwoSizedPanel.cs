@@ -47,9 +47,17 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             rt = GetComponent<RectTransform>();
             uiToMinOrMaxButton = GetComponentInChildren<Button>();
             // Expects the first child of the first Button below this panel to hold the caret
-            // Image.
-            toMinOrToMaxImage = uiToMinOrMaxButton.transform.GetChild(0).GetComponent<Image>();
-            uiToMinOrMaxButton.onClick.AddListener(uiToMinOrMaxButton_onClick);
+            // Image. A size method called earlier already wired the click; its caret is set again
+            // now that the sprites are loaded.
+            if (toMinOrToMaxImage == null)
+            {
+                toMinOrToMaxImage = uiToMinOrMaxButton.transform.GetChild(0).GetComponent<Image>();
+                uiToMinOrMaxButton.onClick.AddListener(uiToMinOrMaxButton_onClick);
+            }
+            else
+            {
+                SetCorrectImage();
+            }
             text = GetComponentInChildren<Text>();
             isInitialized = true;
         }
