@@ -39,7 +39,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             // Realtime delay, so the bubble still hides while Time.timeScale is 0.
             WaitForSecondsRealtime delay = new WaitForSecondsRealtime(2);
 
-            bulleBDTxt.text = Singleton<LocalizationManager>.Instance.GetLocalizedValue(localizedTextKey);;
+            bulleBDTxt.text = Singleton<LocalizationManager>.Instance.GetLocalizedValue(localizedTextKey);
             bulleBD.SetActive(true);
             isDisplayed = true;
 

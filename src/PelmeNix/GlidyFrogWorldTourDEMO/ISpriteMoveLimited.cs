@@ -23,7 +23,6 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             bool isDegagezLesMouchesStage = false);
 
 
-        // FROM GUARD
         bool isEaten { get; set; }
     }
 }

@@ -163,7 +163,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
             // Set last, so anything that waits on isInitialized sees the sprites and measurements
             // already in place.
-            isInitialized = true;;
+            isInitialized = true;
 
 
         }
