@@ -653,18 +653,18 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
 
                     if (!niveauTermine)
                     {
-                        bool aDesMouchesToxiques = false;
+                        bool aDesMouchesPerdues = false;
                         for (short i = 0; Opponents != null && Opponents.Count > 0 && i < Opponents.Count; i++) //On fait le tour des mouches qui sont en place. On s'arrête dès qu'on a trouvé la première (on casse la boucle).
                         {
                             // In hardcore, a non-toxic fly that gets past ends the run, as does a
                             // bomb hit.
                             if (Opponents[i] != null && Opponents[i].isLost && !Opponents[i].toxic)
                             {
-                                aDesMouchesToxiques = true;
+                                aDesMouchesPerdues = true;
                                 break;
                             }
                         }
-                        if (hasBeenBombed || aDesMouchesToxiques)
+                        if (hasBeenBombed || aDesMouchesPerdues)
                         {
                             gagne = false;
                             niveauTermine = true;
@@ -711,9 +711,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                         if (uiMessagePanel.gameObject.activeSelf is false)
                         {
                             Singleton<UIManager>.Instance.SetCorrectBtnNextOrReloadIcon(false);
-                            var msg_win = Singleton<LocalizationManager>.Instance.GetLocalizedValue("MSG_LOSE");
-                            var btn_next = Singleton<LocalizationManager>.Instance.GetLocalizedValue("BTN_RETRY");
-                            Singleton<UIManager>.Instance.AfficherMessageGlissantEtBoutonRetarde(Color.red, msg_win, btn_next);
+                            var msg_lose = Singleton<LocalizationManager>.Instance.GetLocalizedValue("MSG_LOSE");
+                            var btn_retry = Singleton<LocalizationManager>.Instance.GetLocalizedValue("BTN_RETRY");
+                            Singleton<UIManager>.Instance.AfficherMessageGlissantEtBoutonRetarde(Color.red, msg_lose, btn_retry);
                         }
 
                         // The alarm rings once per lost level. ResetLevelValues clears
@@ -1225,9 +1225,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 }
 
                 Singleton<UIManager>.Instance.SetCorrectBtnNextOrReloadIcon(false);
-                var msg_win = Singleton<LocalizationManager>.Instance.GetLocalizedValue("MSG_LOSE");
-                var btn_next = Singleton<LocalizationManager>.Instance.GetLocalizedValue("BTN_RETRY");
-                Singleton<UIManager>.Instance.AfficherMessageGlissantEtBoutonRetarde(Color.red, msg_win, btn_next);
+                var msg_lose = Singleton<LocalizationManager>.Instance.GetLocalizedValue("MSG_LOSE");
+                var btn_retry = Singleton<LocalizationManager>.Instance.GetLocalizedValue("BTN_RETRY");
+                Singleton<UIManager>.Instance.AfficherMessageGlissantEtBoutonRetarde(Color.red, msg_lose, btn_retry);
 
                 CalculerScoreHardcore();
             }//+++++++++++++
@@ -1351,11 +1351,11 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                     // The index is bounds-checked, so a removal past the end does nothing.
                     if (Opponents.Count > index.Value && Opponents[index.Value] != null)
                     {
-                        Mouche encodedMouche = Opponents[index.Value];
+                        Mouche moucheASupprimer = Opponents[index.Value];
                         Opponents.RemoveAt(index.Value);
-                        if (encodedMouche != null)
+                        if (moucheASupprimer != null)
                         {
-                            Destroy(encodedMouche.gameObject);
+                            Destroy(moucheASupprimer.gameObject);
                         }
                     }
                 }

@@ -80,24 +80,24 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             audiosrc.playOnAwake = false;
             audiosrc.loop = false;
 
-            var ba = sounds.LoadAssetAsync<AudioClip>(BOMB_APPROACHING);
-            yield return new WaitUntil(() => ba.isDone);
-            bombApproaching = ba.asset as AudioClip;
+            var bombApproachingRQ = sounds.LoadAssetAsync<AudioClip>(BOMB_APPROACHING);
+            yield return new WaitUntil(() => bombApproachingRQ.isDone);
+            bombApproaching = bombApproachingRQ.asset as AudioClip;
             Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
 
-            var bi = sounds.LoadAssetAsync<AudioClip>(BOMB_INCOMING);
-            yield return new WaitUntil(() => bi.isDone);
-            bombIncoming = bi.asset as AudioClip;
+            var bombIncomingRQ = sounds.LoadAssetAsync<AudioClip>(BOMB_INCOMING);
+            yield return new WaitUntil(() => bombIncomingRQ.isDone);
+            bombIncoming = bombIncomingRQ.asset as AudioClip;
             Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
 
-            var be = sounds.LoadAssetAsync<AudioClip>(BOMB_EXPLODING);
-            yield return new WaitUntil(() => be.isDone);
-            bombExploding = be.asset as AudioClip;
+            var bombExplodingRQ = sounds.LoadAssetAsync<AudioClip>(BOMB_EXPLODING);
+            yield return new WaitUntil(() => bombExplodingRQ.isDone);
+            bombExploding = bombExplodingRQ.asset as AudioClip;
             Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
 
-            var ba2 = sounds.LoadAssetAsync<AudioClip>(BOMB_AVOIDED);
-            yield return new WaitUntil(() => ba2.isDone);
-            bombAvoided = ba2.asset as AudioClip;
+            var bombAvoidedRQ = sounds.LoadAssetAsync<AudioClip>(BOMB_AVOIDED);
+            yield return new WaitUntil(() => bombAvoidedRQ.isDone);
+            bombAvoided = bombAvoidedRQ.asset as AudioClip;
             Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
         }
 

@@ -49,11 +49,11 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         /// </summary>
         internal void SetFullwidth()
         {
-            SpriteRenderer mysr = GetComponent<SpriteRenderer>();
+            SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
 
-            if (mysr != null && mysr.sprite != null)
+            if (spriteRenderer != null && spriteRenderer.sprite != null)
             {
-                var width = mysr.sprite.bounds.size.x;
+                var width = spriteRenderer.sprite.bounds.size.x;
                 // Visible width is 2 × orthographicSize × aspect; with size 5, aspect 0.5 and a
                 // sprite 2.5 wide, the ratio is 2.
                 float widthratio = 2f * camera.orthographicSize * camera.aspect / width;

@@ -375,14 +375,14 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                     // down, so the lock overlaps the corner.
                     locksOverlayRt.anchoredPosition = new Vector3(5, -5);
 
-                    RectTransform rtu = overlayLockedUnlocked.GetComponent<RectTransform>();
-                    rtu.anchorMin = new Vector2(0, 0);
-                    rtu.anchorMax = new Vector2(1, 1);
-                    rtu.pivot = new Vector2(0.5f, 0.5f);
-                    rtu.anchoredPosition = new Vector2(0f, 0f);
-                    rtu.offsetMin = new Vector2(2, 2);
+                    RectTransform overlayLockedUnlockedRt = overlayLockedUnlocked.GetComponent<RectTransform>();
+                    overlayLockedUnlockedRt.anchorMin = new Vector2(0, 0);
+                    overlayLockedUnlockedRt.anchorMax = new Vector2(1, 1);
+                    overlayLockedUnlockedRt.pivot = new Vector2(0.5f, 0.5f);
+                    overlayLockedUnlockedRt.anchoredPosition = new Vector2(0f, 0f);
+                    overlayLockedUnlockedRt.offsetMin = new Vector2(2, 2);
                     // 2-unit inset on all sides inside the 20x20 overlay.
-                    rtu.offsetMax = new Vector2(-2, -2);
+                    overlayLockedUnlockedRt.offsetMax = new Vector2(-2, -2);
 
                     // each time you've added all the button contents, update the progress
                     Singleton<LoadingScreen>.Instance.ProgressOnLoad();

@@ -22,12 +22,12 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO {
                 return this.fssprite.fullwidthed;
             });
 
-            var ss = this.gameObject.GetComponent<SpriteRenderer>();
+            var spriteRenderer = this.gameObject.GetComponent<SpriteRenderer>();
 
             // Height
-            if (this.GetComponent<SpriteRenderer>() != null && this.GetComponent<SpriteRenderer>().sprite != null) {
+            if (spriteRenderer != null && spriteRenderer.sprite != null) {
 
-                backgroundVerticalLength = ss.sprite.bounds.size.y * this.transform.localScale.y;
+                backgroundVerticalLength = spriteRenderer.sprite.bounds.size.y * this.transform.localScale.y;
             }
 
             if (isRepeater) {

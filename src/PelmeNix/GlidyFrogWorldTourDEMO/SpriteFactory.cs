@@ -174,12 +174,12 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 }
 
                 // Add Collider2D
-                CircleCollider2D mouche2D = mouche.AddComponent<CircleCollider2D>();
+                CircleCollider2D circleCollider2D = mouche.AddComponent<CircleCollider2D>();
 
-                if (mouche2D != null)
+                if (circleCollider2D != null)
                 {
                     // Trigger collider: catches are detected without physical pushback.
-                    mouche2D.isTrigger = true;
+                    circleCollider2D.isTrigger = true;
                 }
 
                 // Add Mouche logic

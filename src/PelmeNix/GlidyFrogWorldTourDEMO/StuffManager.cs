@@ -111,13 +111,13 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
 
                 yield return new WaitUntil(() => fileRQ.isDone);
 
-                var fixedString = (fileRQ.asset as TextAsset).text;
+                var file = (fileRQ.asset as TextAsset).text;
 
                 // This method reports progress three times: after reading the file, after parsing,
                 // and at the end.
                 Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
 
-                var loadedData = JsonUtility.FromJson<PieceOfStuffData>(fixedString);
+                var loadedData = JsonUtility.FromJson<PieceOfStuffData>(file);
 
                 Singleton<LoadingScreen>.Instance.ProgressOnLoad(1);
 
@@ -240,9 +240,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 itemLockedUnlockedPanel.transform.SetParent(itemImg.transform);
 
                 var vPanel = new GameObject("vlayout");
-                var loc = vPanel.AddComponent<RectTransform>();
+                var vPanelRt = vPanel.AddComponent<RectTransform>();
                 // The two lines are 29 high each, 29 + 29 = 58, which fills this column.
-                loc.sizeDelta = new Vector2(86, 58);
+                vPanelRt.sizeDelta = new Vector2(86, 58);
                 var vlayout = vPanel.AddComponent<VerticalLayoutGroup>();
                 vlayout.childAlignment = TextAnchor.MiddleLeft;
                 vlayout.childControlHeight = true;
@@ -255,7 +255,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 vlayout.spacing = 0;
 
                 var line1 = new GameObject("line1");
-                var loc2 = line1.AddComponent<RectTransform>();
+                var line1Rt = line1.AddComponent<RectTransform>();
                 var l1VLayout = line1.AddComponent<VerticalLayoutGroup>();
                 l1VLayout.childAlignment = TextAnchor.MiddleLeft;
                 l1VLayout.childControlHeight = true;
@@ -279,10 +279,10 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 category.transform.SetParent(line1.transform);
                 description.transform.SetParent(line1.transform);
 
-                loc2.sizeDelta = new Vector2(86, 29);
+                line1Rt.sizeDelta = new Vector2(86, 29);
 
                 var line2 = new GameObject("line2");
-                var loc3 = line2.AddComponent<RectTransform>();
+                var line2Rt = line2.AddComponent<RectTransform>();
                 var l2HLayout = line2.AddComponent<HorizontalLayoutGroup>();
                 l2HLayout.childAlignment = TextAnchor.MiddleCenter;
                 l2HLayout.childControlHeight = false;
@@ -295,7 +295,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 l2HLayout.spacing = 0;
 
 
-                loc3.sizeDelta = new Vector2(86, 29);
+                line2Rt.sizeDelta = new Vector2(86, 29);
 
                 // The button label is the star cost. Whether the button can be used comes from
                 // IsStuffItemUnlockable, which always returns false here.

@@ -141,22 +141,22 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             screenpositionScreenHeight = Screen.safeArea.height;
             worldpositionScreenHeight = Helpers.Distance2D(Helpers.ScreenToWorldPosition2D(new Vector2(Screen.safeArea.center.x, Screen.safeArea.yMax)), Helpers.ScreenToWorldPosition2D(new Vector2(Screen.safeArea.center.x, Screen.safeArea.yMin)));
 
-            RectTransform m = nuageGlidyFrog.gameObject.GetComponent<RectTransform>();
-            Vector3[] v4 = new Vector3[4];
-            m.GetWorldCorners(v4);
+            RectTransform nuageGlidyFrogRT = nuageGlidyFrog.gameObject.GetComponent<RectTransform>();
+            Vector3[] nuageGlidyFrogCorners = new Vector3[4];
+            nuageGlidyFrogRT.GetWorldCorners(nuageGlidyFrogCorners);
             // Corner 2 from GetWorldCorners is the top-right, so this is the top edge of the
             // cloud.
-            glidyScreenPointMaxY = Helpers.WorldToScreenPosition2D(v4[2]).y;
-            glidyWorldPointMaxY = v4[2].y;
+            glidyScreenPointMaxY = Helpers.WorldToScreenPosition2D(nuageGlidyFrogCorners[2]).y;
+            glidyWorldPointMaxY = nuageGlidyFrogCorners[2].y;
             glidyScreenPointHeight = glidyScreenPointMaxY;
             glidyWorldPointHeight = Helpers.Distance2D(Helpers.ScreenToWorldPosition2D(new Vector2(Screen.safeArea.center.x, Screen.safeArea.yMin)), new Vector2(0, glidyWorldPointMaxY));
 
-            RectTransform n = uiBarPanel.gameObject.GetComponent<RectTransform>();
-            Vector3[] v5 = new Vector3[4];
-            n.GetWorldCorners(v5);
+            RectTransform uiBarPanelRT = uiBarPanel.gameObject.GetComponent<RectTransform>();
+            Vector3[] uiBarPanelCorners = new Vector3[4];
+            uiBarPanelRT.GetWorldCorners(uiBarPanelCorners);
             // Corner 0 is the bottom-left, the lower edge of the play bar.
-            uiBarScreenPointMinY = v5[0].y;
-            uiBarWorldPointMinY = Helpers.ScreenToWorldPosition2D(new Vector2(Screen.safeArea.center.x, v5[0].y)).y;
+            uiBarScreenPointMinY = uiBarPanelCorners[0].y;
+            uiBarWorldPointMinY = Helpers.ScreenToWorldPosition2D(new Vector2(Screen.safeArea.center.x, uiBarPanelCorners[0].y)).y;
             uiBarScreenPointHeight = Screen.safeArea.height - uiBarScreenPointMinY;
             uiBarWorldPointHeight = Helpers.Distance2D(Helpers.ScreenToWorldPosition2D(new Vector2(Screen.safeArea.center.x, Screen.safeArea.yMax)), new Vector2(0, uiBarWorldPointMinY));
 
@@ -374,20 +374,20 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         {
             WaitForEndOfFrame waitEndOfFrame = new WaitForEndOfFrame();
 
-            float x1 = -1f;
-            float x2 = 0f;
-            float x3 = -0.5f;
+            float anchorMinX = -1f;
+            float anchorMaxX = 0f;
+            float pivotX = -0.5f;
 
             // Moves 0.05 a frame, about 20 frames. The values are set exactly at the end so float
             // drift cannot leave it off by a little.
-            while (x1 < 0f)
+            while (anchorMinX < 0f)
             {
-                x1 += 0.05f;
-                x2 += 0.05f;
-                x3 += 0.05f;
-                uiMessagePanelRectTransform.anchorMin = new Vector2(x1, 0.5f);
-                uiMessagePanelRectTransform.anchorMax = new Vector2(x2, 0.5f);
-                uiMessagePanelRectTransform.pivot = new Vector2(x3, 0.5f);
+                anchorMinX += 0.05f;
+                anchorMaxX += 0.05f;
+                pivotX += 0.05f;
+                uiMessagePanelRectTransform.anchorMin = new Vector2(anchorMinX, 0.5f);
+                uiMessagePanelRectTransform.anchorMax = new Vector2(anchorMaxX, 0.5f);
+                uiMessagePanelRectTransform.pivot = new Vector2(pivotX, 0.5f);
 
                 yield return waitEndOfFrame;
             }
