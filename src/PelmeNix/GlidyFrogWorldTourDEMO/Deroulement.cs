@@ -999,8 +999,6 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         /// </summary>
         internal IEnumerator DeroulerLeNiveauTraining()
         {
-            WaitForSecondsRealtime wait = new WaitForSecondsRealtime(1f);
-            WaitForEndOfFrame waitEndOfFrame = new WaitForEndOfFrame();
             WaitUntil waituntilNonJeuEnPause = new WaitUntil(() => !Singleton<Deroulement>.Instance.jeuEnPause);
             LiberateOpponents();
             if (Opponents == null) // création au premier coup
@@ -1013,10 +1011,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 Opponents.AddRange(Singleton<SceneManager>.Instance.InitializeScene(9, false, true, false, false, false));
             }
             ResetLevelValues();
-            int waitTimeInSec = 1;
             // The delay between flies shrinks as the speed step grows: step 1 waits 5 s and step 5
             // waits 1 s. From step 6 on it is 0 s or less, so flies come with no delay.
-            waitTimeInSec = 6 - Singleton<SceneManager>.Instance.currentStepCoef;
+            int waitTimeInSec = 6 - Singleton<SceneManager>.Instance.currentStepCoef;
             WaitForSecondsRealtime releaseTimeStepWait = new WaitForSecondsRealtime(waitTimeInSec);
             do
             {
@@ -1095,7 +1092,6 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         /// </summary>
         internal IEnumerator DeroulerLeNiveauHardcore()
         {
-            WaitForSecondsRealtime wait = new WaitForSecondsRealtime(1f);
             WaitForEndOfFrame waitEndOfFrame = new WaitForEndOfFrame();
             WaitUntil waituntilNonJeuEnPause = new WaitUntil(() => !Singleton<Deroulement>.Instance.jeuEnPause);
             // Level 0 would build an empty or invalid scene, so hardcore always starts at level 1
@@ -1116,7 +1112,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             }
             ResetLevelValues();
             // Hardcore releases a fly every 0.8 s of real time, whatever the level.
-            wait = new WaitForSecondsRealtime(0.8f);
+            WaitForSecondsRealtime wait = new WaitForSecondsRealtime(0.8f);
             do
             {
                 uiTextNiveau.text = $"{Singleton<LocalizationManager>.Instance.GetLocalizedValue("LBL_LEVEL")} {level}";
@@ -1257,8 +1253,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         private void CalculerScoreHardcore()
         {
             // The float score used by the display mirrors the integer hardcore score.
-            float resultatHardcorScore = hardcoreScore;
-            score = resultatHardcorScore;
+            score = hardcoreScore;
         }
 
         private IEnumerator AfficherLeScoreHardcore()

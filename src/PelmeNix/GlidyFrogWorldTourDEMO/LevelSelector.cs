@@ -342,7 +342,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                     Button uiBtnBuyLevel = Helpers.CreateUIButton("uiBtnBuyLevel-" + level.ToString(), GetHowManyStarsToUnlockLevel(level).ToString(), 50, 20, IsLevelUnlockable(level));
                     allBuyLevelButtons.Add(level, uiBtnBuyLevel);
                     GameObject starIcone = Helpers.CreateUIImage("uiImgStarBtnBuyLevel-" + level.ToString(), starSprite, true, Image.Type.Simple, 1f);
-                    starIcone.transform.SetParent((uiBtnBuyLevel.gameObject as GameObject).transform);
+                    starIcone.transform.SetParent(uiBtnBuyLevel.gameObject.transform);
                     // First sibling so the star draws beneath the button label.
                     starIcone.transform.SetAsFirstSibling();
                     RectTransform starSpriteRt = starIcone.GetComponent<RectTransform>();
@@ -354,7 +354,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                     starSpriteRt.anchoredPosition = new Vector2(5, 0);
                     starSpriteRt.sizeDelta = new Vector2(15, 15);
 
-                    (uiBtnBuyLevel.gameObject as GameObject).transform.SetParent(line2.transform);
+                    uiBtnBuyLevel.gameObject.transform.SetParent(line2.transform);
                     line1.transform.SetParent(vlayout.transform);
                     line2.transform.SetParent(vlayout.transform);
                     vlayout.transform.SetParent(panel.transform);

@@ -293,16 +293,16 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO {
                 Bounds localSpriteBounds = spriteRenderer.bounds;
 
                 // distance en pixel
-                float objEcranWidth = Helpers.Distance2D(Helpers.WorldToScreenPosition2D(new Vector3((float)localSpriteBounds.size.x, 0, 0)), Helpers.WorldToScreenPosition2D(new Vector3(0, 0, 0)));
+                float objEcranWidth = Helpers.Distance2D(Helpers.WorldToScreenPosition2D(new Vector3(localSpriteBounds.size.x, 0, 0)), Helpers.WorldToScreenPosition2D(new Vector3(0, 0, 0)));
                 // Sprite width and height in pixels, measured by projecting them from the world
                 // origin.
-                float objEcranHeigth = Helpers.Distance2D(Helpers.WorldToScreenPosition2D(new Vector3(0, (float)localSpriteBounds.size.y, 0)), Helpers.WorldToScreenPosition2D(new Vector3(0, 0, 0)));
+                float objEcranHeigth = Helpers.Distance2D(Helpers.WorldToScreenPosition2D(new Vector3(0, localSpriteBounds.size.y, 0)), Helpers.WorldToScreenPosition2D(new Vector3(0, 0, 0)));
 
                 // Calcul en coord ecran
-                Vector3 screenMin = new Vector3((float)(safeXMin + objEcranWidth/2), 0, 0);
-                Vector3 screenMax = new Vector3((float)(safeXMax - objEcranWidth/2), 0, 0);
-                Vector3 screenMinY = new Vector3(0, (float)(safeYMin - objEcranHeigth*2), 0);
-                Vector3 screenMaxY = new Vector3(0, (float)(safeYMax - objEcranHeigth/2), 0);
+                Vector3 screenMin = new Vector3(safeXMin + objEcranWidth/2, 0, 0);
+                Vector3 screenMax = new Vector3(safeXMax - objEcranWidth/2, 0, 0);
+                Vector3 screenMinY = new Vector3(0, safeYMin - objEcranHeigth*2, 0);
+                Vector3 screenMaxY = new Vector3(0, safeYMax - objEcranHeigth/2, 0);
 
                 // Traduis en monde
                 Vector3 worldMin = Helpers.ScreenToWorldPosition2D(screenMin);

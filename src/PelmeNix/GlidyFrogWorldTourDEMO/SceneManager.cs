@@ -130,7 +130,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO {
                 if (item != null && item.gameObject != null && item.gameObject.transform != null) {
 
                     // Random x across the screen width at the top edge, with z forced to 0.
-                    Vector3 pos = camera.ScreenToWorldPoint(new Vector3((float)_randomizer.Next(0, Screen.width), Screen.height));
+                    Vector3 pos = camera.ScreenToWorldPoint(new Vector3(_randomizer.Next(0, Screen.width), Screen.height));
                     item.gameObject.transform.position = new Vector3(pos.x, pos.y, 0);
 
                     item.moucheRndNumber = rndPtr;

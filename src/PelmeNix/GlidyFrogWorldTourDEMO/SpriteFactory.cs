@@ -254,7 +254,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                     // The marker becomes a child of the template, so every copy made with
                     // Instantiate inherits its own marker.
                     GameObject dangerToxique = Instantiate(warningDeMoucheToxique);
-                    dangerToxique.name = $"warning_{Guid.NewGuid().ToString()}";
+                    dangerToxique.name = $"warning_{Guid.NewGuid()}";
                     dangerToxique.gameObject.SetActive(true);
                     // Setting parent directly keeps the world position, so the marker's final
                     // offset depends on the template's transform at that moment.
@@ -281,7 +281,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
 
                 // Names look like "Mouche_002_005_<guid>": the 1-based index padded to three
                 // digits, plus a GUID to keep names unique across batches.
-                obj.name = $"{moucheType.ToString()}_{(i + 1):000}_{Guid.NewGuid().ToString()}";
+                obj.name = $"{moucheType}_{(i + 1):000}_{Guid.NewGuid()}";
 
                 Mouche mouche = obj.GetComponent<Mouche>();
 

@@ -203,7 +203,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                     continue;
                 }
 
-                var itemPanel = Helpers.CreateUIPanel($"{"uiBuyAccessory-"}{item.key}", "UISprite", .25f);
+                var itemPanel = Helpers.CreateUIPanel($"uiBuyAccessory-{item.key}", "UISprite", .25f);
                 allBuyAccessoryPanels.Add(item.key, itemPanel);
 
                 var horizontalLayout = itemPanel.AddComponent<HorizontalLayoutGroup>();
@@ -221,7 +221,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 // padding = 130. The inner height is 60 - 2 - 2 = 56.
                 itemPanel.GetComponent<RectTransform>().sizeDelta = new Vector2(130, 60);
 
-                var key = $"{"uiImgAccessory-"}{item.key}";
+                var key = $"uiImgAccessory-{item.key}";
                 // This always finds the sprite, because LoadAllPieces caches a sprite for every
                 // item it adds to allPieces.
                 var sprite = allLoadedAssetsSprites[item.key];
@@ -230,9 +230,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 itemImg.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 50);
 
 
-                var itemLockedUnlockedPanel = Helpers.CreateUIPanel($"{"uiAccessoryLockedUnlocked-"}{item.key}", "Background", 1f);
+                var itemLockedUnlockedPanel = Helpers.CreateUIPanel($"uiAccessoryLockedUnlocked-{item.key}", "Background", 1f);
 
-                var lockedUnlockedImg = Helpers.CreateUIImage($"{"uiImgAccessoryLockedUnlocked-"}{item.key}", lockedSprite, true, Image.Type.Simple, 1);
+                var lockedUnlockedImg = Helpers.CreateUIImage($"uiImgAccessoryLockedUnlocked-{item.key}", lockedSprite, true, Image.Type.Simple, 1);
                 lockedUnlockedImg.transform.SetParent(itemLockedUnlockedPanel.transform);
 
                 // The lock badge is a child of the picture, so its anchors below are relative to
@@ -299,11 +299,11 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
 
                 // The button label is the star cost. Whether the button can be used comes from
                 // IsStuffItemUnlockable, which always returns false here.
-                var buyButton = Helpers.CreateUIButton($"{"uiBtnBuyAccessory-"}{item.key}", item.cost.ToString(), 50, 20, IsStuffItemUnlockable(item.key));
+                var buyButton = Helpers.CreateUIButton($"uiBtnBuyAccessory-{item.key}", item.cost.ToString(), 50, 20, IsStuffItemUnlockable(item.key));
 
                 allBuyAccessoryButtons.Add(item.key, buyButton);
 
-                var starImg = Helpers.CreateUIImage($"{"uiImgStarBtnBuyAccessory-"}{item.key}", starSprite, true, Image.Type.Simple, 1f);
+                var starImg = Helpers.CreateUIImage($"uiImgStarBtnBuyAccessory-{item.key}", starSprite, true, Image.Type.Simple, 1f);
 
                 starImg.transform.SetParent(buyButton.gameObject.transform);
                 // Placed first among the button's children so the cost label is drawn over the

@@ -140,10 +140,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         {
             if (Singleton<Deroulement>.Instance.tutorialMode)
             {
-                var maxStep = NB_BASICS_STEPS;
                 // The pre-decrement changes currentStep before the clamp. At step 0 it goes to -1
                 // and the clamp brings it back to 0, so step 0 replays.
-                currentStep = Mathf.Clamp(--currentStep, 0, maxStep);
+                currentStep = Mathf.Clamp(--currentStep, 0, NB_BASICS_STEPS);
                 StartTutorial(currentTuto, currentStep);
             }
         }
@@ -156,8 +155,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         {
             if (Singleton<Deroulement>.Instance.tutorialMode)
             {
-                var maxStep = NB_BASICS_STEPS;
-                currentStep = Mathf.Clamp(++currentStep, 0, maxStep);
+                currentStep = Mathf.Clamp(++currentStep, 0, NB_BASICS_STEPS);
                 StartTutorial(currentTuto, currentStep);
             }
         }
@@ -181,10 +179,9 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             ClearMouchesList(true);
 
             currentTuto = tuto;
-            var steps = NB_BASICS_STEPS;
             // Sets the progress slider to fromStep out of NB_BASICS_STEPS. Each finished step then
             // adds 1 through ProgressOnRoad.
-            Singleton<UIManager>.Instance.ResetUiProgressionSlider(steps, fromStep);
+            Singleton<UIManager>.Instance.ResetUiProgressionSlider(NB_BASICS_STEPS, fromStep);
             var btnRect = uiBtnTrainingMessagePanel.gameObject.GetComponent<RectTransform>();
             // Puts the message panel back at a fixed height of -30 on y, keeping its x.
             btnRect.anchoredPosition = new Vector2(btnRect.anchoredPosition.x, -30f);
@@ -201,7 +198,6 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
             lock (syncLock)
             {
                 var waitTime = new WaitForSecondsRealtime(1f);
-                var waituntilNonJeuEnPauseEtNonIsMenuOpen = new WaitUntil(() => !Singleton<Deroulement>.Instance.jeuEnPause && !Singleton<UIManager>.Instance.isMenuOpen);
 
                 uiBtnTrainingMessagePanel.interactable = false;
                 isMessagePressed = true;
@@ -1158,12 +1154,11 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         {
             lock (syncLock)
             {
-                var nombreDeManche = NB_BASICS_STEPS;
                 if (fromStep == 0)
                 {
                     // Resets the slider again for a full run, because step 0 is only part of a run
                     // that starts at 0.
-                    Singleton<UIManager>.Instance.ResetUiProgressionSlider(nombreDeManche, 0);
+                    Singleton<UIManager>.Instance.ResetUiProgressionSlider(NB_BASICS_STEPS, 0);
                     yield return StartCoroutine(TutorialBasicsStep00());
                     Singleton<UIManager>.Instance.ProgressOnRoad(1);
                 }
@@ -1222,7 +1217,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
                 }
                 // Always true, since the step buttons clamp fromStep to NB_BASICS_STEPS, so the
                 // closing step always runs at the end of a chain.
-                if (fromStep <= nombreDeManche)
+                if (fromStep <= NB_BASICS_STEPS)
                 {
                     yield return StartCoroutine(TutorialBasicsStep11());
                 }
