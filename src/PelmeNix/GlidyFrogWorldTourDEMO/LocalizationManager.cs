@@ -12,7 +12,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO
         static readonly object syncObj = new object();
 
         private Dictionary<string, string> localizedText;
-        private string missingTextString = "Localized text not found";
+        private string missingTextString = Constantes.LOCALIZED_TEXT_NOT_FOUND;
         private bool isReady = false;
         private AssetBundle languagesBundle;
 

@@ -52,7 +52,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO {
         /// <summary>
         /// Size of the shared step table. Each entry is -1, 0 or 1.
         /// </summary>
-        private const int maxRndMvt = 6000;
+        internal const int maxRndMvt = 6000;
         /// <summary>
         /// Update advances the counter by two each frame, so it is reset after 12000 to keep it
         /// from growing without bound. Reads are taken modulo maxRndMvt either way.

@@ -136,7 +136,7 @@ namespace PelmeNix.GlidyFrogWorldTourDEMO {
                     item.moucheRndNumber = rndPtr;
                     // Offsets start at 10 and step by 60, wrapping at 6000, the size of Mouche's
                     // table. So 100 insects get distinct offsets before any repeat.
-                    rndPtr = (rndPtr + 60) % 6000;
+                    rndPtr = (rndPtr + 60) % Mouche.maxRndMvt;
 
                     // Insects stay inactive unless the caller asks otherwise.
                     item.gameObject.SetActive(setActive);
